@@ -1,0 +1,10 @@
+using Protocol;
+
+public class TextMessageHandler : GUIMessageHandler<TextMessage>
+{
+
+
+    public override void Handle(TextMessage message)
+    {
+    }
+}
