@@ -133,7 +133,7 @@ public class AudioController : MonoBehaviour
     /// <summary>
     /// Does nothing when sound is off. A skipped transition is not replayed once sound comes back.
     /// </summary>
-    public void AudienceTransitionToState(AudienceState state, float transitionTime)
+    public void AudienceTransitionToState(AudienceState state, float transitionTime = 0)
     {
         if(GameSettings.Instance.Sound)
         {
@@ -189,7 +189,7 @@ public class AudioController : MonoBehaviour
         }
     }
 
-    public void WindTransitionToState(WindState state, float transitionTime)
+    public void WindTransitionToState(WindState state, float transitionTime = 0)
     {
         if (GameSettings.Instance.Sound)
         {
@@ -244,7 +244,7 @@ public class AudioController : MonoBehaviour
     }
 
 
-    public void SkisTransitionToState(SkisState state, float transitionTime)
+    public void SkisTransitionToState(SkisState state, float transitionTime = 0)
     {
         if (GameSettings.Instance.Sound)
         {
@@ -324,7 +324,7 @@ public class AudioController : MonoBehaviour
     /// Queues one random clip for the given state. chanceOfSilence is the probability of saying
     /// nothing: 0.3 skips about 30% of calls, and 0 never skips.
     /// </summary>
-    public void PlayModeration(ModerationState state, float chanceOfSilence)
+    public void PlayModeration(ModerationState state, float chanceOfSilence = 0)
     {
         // Depends only on the moderator setting, not on the sound setting.
         if(!GameSettings.Instance.Moderator || Random.value < chanceOfSilence)

@@ -1,4 +1,3 @@
-using Assets.scripts.utils;
 using DralaLin.UI;
 using UnityEngine;
 using Protocol;

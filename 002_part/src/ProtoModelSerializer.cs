@@ -621,7 +621,7 @@ public sealed class ProtoModelSerializer : ProtoBuf.Meta.TypeModel
 							// Each facet is read into a new instance, never merged into an
 							// existing element, so reading twice into the same Challenge
 							// duplicates the facets.
-							Protocol.Facet tmp20 = Read(null, source);
+							Protocol.Facet tmp20 = Read((Protocol.Facet)null, source);
 							ProtoBuf.ProtoReader.EndSubItem(tmp19, source);
 							tmp18.Add(tmp20);
 						} while(source.TryReadFieldHeader(field));
@@ -1788,7 +1788,7 @@ public sealed class ProtoModelSerializer : ProtoBuf.Meta.TypeModel
 						{
 							System.Collections.Generic.List<Protocol.Config> tmp4 = tmp3;
 							ProtoBuf.SubItemToken tmp5 = ProtoBuf.ProtoReader.StartSubItem(source);
-							Protocol.Config tmp6 = Read(null, source);
+							Protocol.Config tmp6 = Read((Protocol.Config)null, source);
 							ProtoBuf.ProtoReader.EndSubItem(tmp5, source);
 							tmp4.Add(tmp6);
 						} while(source.TryReadFieldHeader(field));
@@ -1813,7 +1813,7 @@ public sealed class ProtoModelSerializer : ProtoBuf.Meta.TypeModel
 						{
 							System.Collections.Generic.List<Protocol.Challenge> tmp10 = tmp9;
 							ProtoBuf.SubItemToken tmp11 = ProtoBuf.ProtoReader.StartSubItem(source);
-							Protocol.Challenge tmp12 = Read(null, source);
+							Protocol.Challenge tmp12 = Read((Protocol.Challenge)null, source);
 							ProtoBuf.ProtoReader.EndSubItem(tmp11, source);
 							tmp10.Add(tmp12);
 						} while(source.TryReadFieldHeader(field));
@@ -2071,7 +2071,7 @@ public sealed class ProtoModelSerializer : ProtoBuf.Meta.TypeModel
 							// Each record gets its own sub-item window, so a JumpRecord read
 							// cannot run past its length into the next record.
 							ProtoBuf.SubItemToken tmp7 = ProtoBuf.ProtoReader.StartSubItem(source);
-							Protocol.JumpRecord tmp8 = Read(null, source);
+							Protocol.JumpRecord tmp8 = Read((Protocol.JumpRecord)null, source);
 							ProtoBuf.ProtoReader.EndSubItem(tmp7, source);
 							tmp6.Add(tmp8);
 						} while(source.TryReadFieldHeader(field));
@@ -2215,7 +2215,7 @@ public sealed class ProtoModelSerializer : ProtoBuf.Meta.TypeModel
 	/// without throwing. The cast throws InvalidCastException if value is not the type mapped to
 	/// that key.
 	/// </summary>
-	protected internal override void Serialize(int key, object value, ProtoBuf.ProtoWriter dest)
+	protected override void Serialize(int key, object value, ProtoBuf.ProtoWriter dest)
 	{
 		switch(key)
 		{
@@ -2293,7 +2293,7 @@ public sealed class ProtoModelSerializer : ProtoBuf.Meta.TypeModel
 	/// null without consuming any input. For the command types, a null value makes Read throw,
 	/// because none of them can be created here.
 	/// </summary>
-	protected internal override object Deserialize(int key, object value, ProtoBuf.ProtoReader source)
+	protected override object Deserialize(int key, object value, ProtoBuf.ProtoReader source)
 	{
 		switch(key)
 		{

@@ -1,0 +1,23 @@
+/// <summary>
+/// Receives the outcome of a command sent through ServerCommunication.
+/// </summary>
+public interface ICommandListener
+{
+    void OnSuccess(object message);
+    void OnConnectionError();
+    void OnErrorMessage(Protocol.ErrorMessage errorMessage);
+}
+
+public delegate void SuccessCallback<T>(T value);
+public delegate void FailureCallback(System.Exception e);
+
+/// <summary>
+/// The steps of one command in ServerCommunication; the field starts at READY_TO_SEND.
+/// </summary>
+public enum ProgressState
+{
+    READY_TO_SEND,
+    REQUEST,
+    CONNECT,
+    RESPONSE
+}
