@@ -19,6 +19,9 @@ public class BALoadSave
     private BARandom2 rand2;
     private BARandom3 rand3;
     private object lockObj = new object();
+    private List<byte> pendingBuffer;
+    private int pendingSeed1;
+    private int pendingSeed2;
 
     public BALoadSave(string fileName)
     {
@@ -51,6 +54,11 @@ public class BALoadSave
 
     public void Save()
     {
+        Save(writeBuffer, seed1, seed2);
+    }
+
+    private void Save(List<byte> writeBuffer, int seed1, int seed2)
+    {
         lock (lockObj)
         {
             // These offsets must match the ones in Load, or every file reads as corrupt and is
@@ -82,10 +90,29 @@ public class BALoadSave
 
     public void SaveAsync()
     {
-        // Save runs on a new thread while the caller may keep adding; lockObj orders it against
-        // Load and Append only.
-        Thread t = new Thread(this.Save);
+        // The thread writes the newest buffer handed over, with its seeds: an InitSave that follows
+        // at once starts a new buffer instead of emptying this one, and an older save never lands
+        // after a newer one.
+        lock (lockObj)
+        {
+            pendingBuffer = writeBuffer;
+            pendingSeed1 = seed1;
+            pendingSeed2 = seed2;
+        }
+        Thread t = new Thread(this.SavePending);
         t.Start();
+    }
+
+    private void SavePending()
+    {
+        lock (lockObj)
+        {
+            if (pendingBuffer != null)
+            {
+                Save(pendingBuffer, pendingSeed1, pendingSeed2);
+                pendingBuffer = null;
+            }
+        }
     }
 
     public void Load()
