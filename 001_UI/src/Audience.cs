@@ -8,8 +8,7 @@ public class Audience : MonoBehaviour {
         Animation[] anims = base.gameObject.GetComponentsInChildren<Animation>();
         for (int i = 0; i < anims.Length; ++i)
         {
-            // The upper bound 5 is exclusive, so the last name in the array is never chosen.
-            string anim = names[Random.Range(0, 5)];
+            string anim = names[Random.Range(0, names.Length)];
             anims[i].wrapMode = WrapMode.Loop;
             anims[i].GetComponent<Animation>().CrossFade(anim);
             // A random start time keeps the crowd from moving in step.

@@ -20,8 +20,7 @@ public class BARandom3
         int y = (seed ^ (seed << l)) & m;
         y ^= y >> r;
 
-        // Only the doubled seed is returned; y is unused and seed never changes, so every call
-        // returns the same value.
+        seed = y;
         return seed + seed;
     }
 

@@ -31,9 +31,8 @@ public class JumpOffPlatformTrigger : MonoBehaviour
         }
         else
         {
-            // Outside the trigger this tests only the trigger's own x against zero, not the
-            // jumper's position.
-            this.tooSoon = maxPosX > 0.0f;
+            // Outside the trigger, too soon means the jumper has not reached it yet.
+            this.tooSoon = maxPosX > position.x;
         }
     }
 

@@ -25,14 +25,14 @@ public class LoginMenu : SimpleMenu<LoginMenu>
 		emailInputField.text = emailInputField.text.Trim().ToLower();
 		if (!EmailIsValid(emailInputField.text))
         {
-			MessageMenu.ShowError(UILocalization.Instance.Localize("LOGINERROR", "LOGIN FEHER"), UILocalization.Instance.Localize("EnterValidEmail", "Bitte geben Sie eine gültige Emailadresse ein!"));
+			MessageMenu.ShowError(UILocalization.Instance.Localize("LOGINERROR", "LOGIN FEHLER"), UILocalization.Instance.Localize("EnterValidEmail", "Bitte geben Sie eine gültige Emailadresse ein!"));
 			return;
 		}
 			
 		passwordInputField.text = passwordInputField.text.Trim();
 		if (passwordInputField.text.Length == 0)
         {
-			MessageMenu.ShowError(UILocalization.Instance.Localize("LOGINERROR", "LOGIN FEHER"), UILocalization.Instance.Localize("PleaseEnterPassword", "Bitte geben Sie Ihr Passwort ein!"));
+			MessageMenu.ShowError(UILocalization.Instance.Localize("LOGINERROR", "LOGIN FEHLER"), UILocalization.Instance.Localize("PleaseEnterPassword", "Bitte geben Sie Ihr Passwort ein!"));
 			return;
 		}
 

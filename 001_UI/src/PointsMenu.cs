@@ -50,14 +50,14 @@ public class PointsMenu : SimpleMenu<PointsMenu>
 		pointsWindDistanceText.text = string.Format("{0:0.0}", Rating.Instance.windDistance);
 		if (Rating.Instance.windDistance >= 0.0f)
 		{
-			// The alpha is 0, so only the RGB part marks a gain in green or a loss in red.
-			pointsWindDistanceText.color = new Color(0.0f, 1.0f, 0.0f, 0.0f);
-			pointsWindGateText.color = new Color(0.0f, 1.0f, 0.0f, 0.0f);
+			// A gain shows in green, a loss in red.
+			pointsWindDistanceText.color = new Color(0.0f, 1.0f, 0.0f, 1.0f);
+			pointsWindGateText.color = new Color(0.0f, 1.0f, 0.0f, 1.0f);
 		}
 		else
 		{
-            pointsWindDistanceText.color = new Color(1.0f, 0.0f, 0.0f, 0.0f);
-            pointsWindGateText.color = new Color(1.0f, 0.0f, 0.0f, 0.0f);
+            pointsWindDistanceText.color = new Color(1.0f, 0.0f, 0.0f, 1.0f);
+            pointsWindGateText.color = new Color(1.0f, 0.0f, 0.0f, 1.0f);
 		}
 		SetRank(GameSettings.Instance.highscoreRank);
 		pointsTotalText.text = string.Format("{0:0.0}", Rating.Instance.totalPoints);

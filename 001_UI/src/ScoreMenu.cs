@@ -218,7 +218,8 @@ public class ScoreMenu : SimpleMenu<ScoreMenu>
 
     public void OnMyPagePressed()
     {
-        nextIndex = (GameSettings.Instance.highscoreRankIndex / 6) * 6;
+        // highscoreRankIndex counts from 1.
+        nextIndex = ((GameSettings.Instance.highscoreRankIndex - 1) / 6) * 6;
         if (connected)
 		{
             highScoreMessageHandler.GetHighScore(GameSettings.Instance.ActiveChallengeName, true, nextIndex);
