@@ -75,7 +75,17 @@ public static class Scenes
         GameObject camera = Child(rig.gameObject, "Camera");
         camera.AddComponent<Camera>();
         camera.AddComponent<AudienceLayerCulling>();
-        Clips(camera.AddComponent<Animation>(), "Start", "Approach", "Breathing", "Entering", "Check", "LookupFlat", "Flying", "Landing", "Tumbling", "Tumbling_Air");
+        Animation cameraAnimation = camera.AddComponent<Animation>();
+        Clips(cameraAnimation, "Start", "Approach", "Breathing", "Entering", "Check", "LookupFlat", "Flying", "Landing", "Tumbling", "Tumbling_Air");
+        // The crowd's murmur starts as the jumper enters; it cheers at the landing.
+        Sounds crowd = camera.AddComponent<Sounds>();
+        crowd.clips = new[] { AudioClip.Create("crowd", 132300, 1, 44100, false), AudioClip.Create("cheer", 88200, 1, 44100, false) };
+        crowd.playCount = 3;
+        crowd.firstIdleSeconds = 1;
+        crowd.minIdleSeconds = 2;
+        crowd.maxIdleSeconds = 5;
+        cameraAnimation.GetClip("Entering").AddEvent(new AnimationEvent { functionName = "PlayRandomClip" });
+        cameraAnimation.GetClip("Landing").AddEvent(new AnimationEvent { functionName = "PlaySimple", intParameter = 1 });
         Animation[] skiAnimations = new Animation[2];
         UpdatePosAndRot[] skis = new UpdatePosAndRot[2];
         string[] sides = { "Left", "Right" };
@@ -146,6 +156,8 @@ public static class Scenes
         ServerCommunication server = controller.AddComponent<ServerCommunication>();
         server.host = host;
         server.port = port;
+        // The first connection of a run waits for the program to warm up, longer than a phone.
+        server.connectionTimeout = 1000;
         controller.AddComponent<Rating>().takeOffEdge = hill.transform;
         controller.AddComponent<AdController>();
         AudioSource click = Source(controller, "ClickSound");

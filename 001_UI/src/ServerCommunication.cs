@@ -342,7 +342,8 @@ public class ServerCommunication : MonoBehaviour
         }
         finally
         {
-            connectionWait.Close();
+            // The wait handle is left open: a connect that completes at once hands back the wait
+            // handle of a task that others share, and closing it broke every later connect.
             if (!success)
             {
                 // Toggle IPv4 - IPv6

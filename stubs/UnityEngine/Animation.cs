@@ -7,10 +7,27 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public sealed class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public int intParameter;
+    }
+
     public sealed class AnimationClip : Object
     {
+        internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+
         public float length;
         public WrapMode wrapMode;
+
+        /// <summary>
+        /// The event calls its function on the object's scripts when the clip passes its time.
+        /// </summary>
+        public void AddEvent(AnimationEvent evt)
+        {
+            events.Add(evt);
+        }
 
         /// <summary>
         /// Not part of Unity's API: the clip that the host makes in place of an imported one.
@@ -146,7 +163,15 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                float before = state.time;
                 state.time += deltaTime * state.speed;
+                foreach (AnimationEvent evt in state.clip.events)
+                {
+                    if (before <= evt.time && evt.time < state.time)
+                    {
+                        gameObject.SendMessage(evt.functionName, evt.intParameter);
+                    }
+                }
                 WrapMode mode = state.clip.wrapMode == WrapMode.Default ? wrapMode : state.clip.wrapMode;
                 bool loops = mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever;
                 if (!loops && (state.time >= state.length || state.time < 0))

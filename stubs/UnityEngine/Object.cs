@@ -243,15 +243,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Calls the method of that name on every script of this object that has one.
+        /// Calls the method of that name on every script of this object that has one, with the
+        /// value when the method takes one.
         /// </summary>
-        public void SendMessage(string methodName)
+        public void SendMessage(string methodName, object value = null)
         {
             foreach (Component c in components.ToArray())
             {
                 if (c is MonoBehaviour)
                 {
-                    PlayerLoop.Invoke(c, methodName);
+                    PlayerLoop.Invoke(c, methodName, value);
                 }
             }
         }
