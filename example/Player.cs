@@ -89,14 +89,15 @@ public static class Player
     }
 
     /// <summary>
-    /// The open menus, top last: each with its texts, input fields and images.
+    /// The menus on the screen, top last: each with its texts, input fields and images; a menu
+    /// whose Hide clip has begun is marked as leaving.
     /// </summary>
     public static string Show()
     {
         StringBuilder screen = new StringBuilder();
-        foreach (Menu menu in OpenMenus())
+        foreach (Menu menu in OpenMenus(true))
         {
-            screen.AppendLine(menu.GetType().Name);
+            screen.AppendLine(menu.GetType().Name + (Leaving(menu) ? " (leaving)" : string.Empty));
             foreach (Graphic graphic in menu.GetComponentsInChildren<Graphic>())
             {
                 Text text = graphic as Text;
@@ -119,22 +120,25 @@ public static class Player
     }
 
     /// <summary>
-    /// The menus shown on the Canvas, in their order, top last; a menu whose Hide clip has begun is
-    /// leaving and left out.
+    /// The menus shown on the Canvas, in their order, top last; those leaving only when asked for.
     /// </summary>
-    public static Menu[] OpenMenus()
+    public static Menu[] OpenMenus(bool leaving = false)
     {
         System.Collections.Generic.List<Menu> open = new System.Collections.Generic.List<Menu>();
-        GameObject canvas = GameObject.Find("Canvas");
-        foreach (Transform child in canvas.transform)
+        foreach (Transform child in GameObject.Find("Canvas").transform)
         {
             Menu menu = child.GetComponent<Menu>();
-            if (menu != null && child.gameObject.activeInHierarchy && (child.GetComponent<Animator>().state != "Hide" || child.GetComponent<Animator>().stateTime == 0))
+            if (menu != null && child.gameObject.activeInHierarchy && (leaving || !Leaving(menu)))
             {
                 open.Add(menu);
             }
         }
         return open.ToArray();
+    }
+
+    private static bool Leaving(Menu menu)
+    {
+        return menu.GetComponent<Animator>().state == "Hide";
     }
 
     private static string Path(Menu menu, Transform part)

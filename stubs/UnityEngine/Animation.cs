@@ -221,11 +221,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Not part of Unity's API: the trigger whose clip plays or played last, and how long it
-        /// has played.
+        /// Not part of Unity's API: the trigger whose clip plays or played last.
         /// </summary>
         public string state { get { return playing; } }
-        public float stateTime { get { return playedTime < 0 ? clips[playing].Item1 : playedTime; } }
 
         internal override void EngineUpdate(float deltaTime, float unscaledDeltaTime)
         {

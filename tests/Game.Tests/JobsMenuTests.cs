@@ -192,6 +192,14 @@ public class JobsMenuTests
             Assert.Contains("joystickText: JOYSTICK: ON", screen);
             Assert.Contains("moderatorText: COMMENTATOR: OFF", screen);
             Assert.Contains("tutorialText: TUTORIAL: OFF", screen);
+
+            // With the joystick on, the on-screen stick steers the jumper instead of the tilt.
+            game.Do("back", "wait 0.5", "press OnStartPressed", "wait 1", "tap", "tap", "tilt -1", "stick 1 0.5", "wait 0.5");
+            Assert.True(game.Jumper.position > 0.1f);
+            float position = game.Jumper.position;
+            // Let go, only the wind moves it; the tilt of -1 would have taken it down by 0.8.
+            game.Do("stick 0 0", "wait 0.5");
+            Assert.InRange(game.Jumper.position, position - 0.3f, position + 0.3f);
         }
     }
 

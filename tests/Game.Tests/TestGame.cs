@@ -129,15 +129,18 @@ public sealed class TestGame : IDisposable
     }
 
     /// <summary>
-    /// One jump from the main menu, as a player plays it: tap to the bar and off, swipe up on the
-    /// table, tilt against the drift that the wind wheel shows, swipe down just above the snow
-    /// (unless told not to), then wait for the points screen.
+    /// One jump, as a player plays it: the start from the main menu (unless the game menu is open
+    /// already), tap to the bar and off, swipe up on the table, tilt against the drift that the
+    /// wind wheel shows (or hold the tilt given), swipe down just above the snow (unless told not
+    /// to), then wait for the points screen. Returns the screen at the top of the flight.
     /// </summary>
-    public void Jump(bool land = true)
+    public string Jump(bool start = true, bool land = true, float? tilt = null)
     {
-        Do("press OnStartPressed", "wait 1", "tap", "tap");
+        Do(start ? "press OnStartPressed" : "wait 0", "wait 1", "tap", "tap");
         bool swiped = false;
-        for (int frame = 0; frame < 60 * 20 && Top() != "PointsMenu"; frame++)
+        float top = 0;
+        string flight = string.Empty;
+        for (int frame = 0; frame < 60 * 40 && Top() != "PointsMenu"; frame++)
         {
             Jumper jumper = Jumper;
             if (!swiped && jumper.transform.position.x >= -2)
@@ -149,15 +152,21 @@ public sealed class TestGame : IDisposable
             {
                 float angle = DralaLin.UI.Menu<GameMenu>.Instance.windWheelImage.transform.rotation.eulerAngles.z;
                 float drift = (angle > 180 ? 360 - angle : -angle) / 45;
-                Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tilt {0:0.00}", Mathf.Clamp(-5 * drift, -1, 1)));
+                Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tilt {0:0.00}", tilt ?? Mathf.Clamp(-5 * drift, -1, 1)));
                 if (land && jumper.height < 0.5f)
                 {
                     Do("swipe down");
                 }
+                if (jumper.height > top + 1)
+                {
+                    top = jumper.height;
+                    flight = Show();
+                }
             }
             Player.Frame();
         }
-        Do("tilt 0");
+        Do("tilt 0", "wait 1.5");
+        return flight;
     }
 
     /// <summary>
