@@ -51,8 +51,8 @@ public class LoginMenu : SimpleMenu<LoginMenu>
 
 	public static bool EmailIsValid(string emailAddress)
 	{
-		// Null or empty fails before the pattern; the pattern also rejects a local part starting
-		// or ending with a dot, and needs a domain with a dot and a letter-only ending.
-		return !string.IsNullOrEmpty(emailAddress) && new Regex(@"^(?!\.)(""([^""\r\\]|\\[""\r\\])*""|([-a-z0-9!#$%&'*+/=?^_`{|}~]|(?<!\.)\.)*)(?<!\.)@[a-z0-9][\w\.-]*[a-z0-9]\.[a-z][a-z\.]*[a-z]$", RegexOptions.IgnoreCase).IsMatch(emailAddress);	
+		// Null or empty fails before the pattern; the pattern also rejects an empty local part or
+		// one starting or ending with a dot, and needs a domain with a dot and a letter-only ending.
+		return !string.IsNullOrEmpty(emailAddress) && new Regex(@"^(?!\.)(""([^""\r\\]|\\[""\r\\])*""|([-a-z0-9!#$%&'*+/=?^_`{|}~]|(?<!\.)\.)+)(?<!\.)@[a-z0-9][\w\.-]*[a-z0-9]\.[a-z][a-z\.]*[a-z]$", RegexOptions.IgnoreCase).IsMatch(emailAddress);	
     }
 }

@@ -340,6 +340,12 @@ public class ServerCommunication : MonoBehaviour
             newclient.EndConnect(connectionResult);
             success = true;
         }
+        catch (SocketException)
+        {
+            // Refused or unreachable: no client, as IsConnected and doSend expect.
+            newclient.Close();
+            return null;
+        }
         finally
         {
             // The wait handle is left open: a connect that completes at once hands back the wait
