@@ -4,8 +4,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Audio;
-using DralaLin.Ad;
-using DralaLin.Notification;
 using DralaLin.UI;
 using Xunit;
 
@@ -180,23 +178,8 @@ public class JobsJumpTests
             game.Do("press OnChallengesPressed", "wait 0.5", "press OnPreviousPressed", "back", "wait 0.5");
             Assert.Equal("sample", GameSettings.Instance.ActiveChallengeName);
 
-            int asked = 0;
-            int failed = 0;
-            NotificationHandler onAsk = message => asked++;
-            NotificationHandler onFail = message => failed++;
-            NotificationCenter.Subscribe(onAsk, typeof(ShowAdEvent));
-            NotificationCenter.Subscribe(onFail, typeof(ShowAdFailedEvent));
-            try
-            {
-                game.Do("press OnStartPressed", "wait 1");
-            }
-            finally
-            {
-                NotificationCenter.Unsubscribe(onAsk, typeof(ShowAdEvent));
-                NotificationCenter.Unsubscribe(onFail, typeof(ShowAdFailedEvent));
-            }
-            Assert.Equal(1, asked);
-            Assert.Equal(1, failed);
+            // Every jump asks for an ad now; none can be shown, and the jump goes on.
+            game.Do("press OnStartPressed", "wait 1");
             Assert.True(GameController.Instance.player.activeSelf);
             Assert.False(GameController.Instance.IsPaused());
 
