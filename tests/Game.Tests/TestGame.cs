@@ -57,7 +57,7 @@ public sealed class TestGame : IDisposable
     /// </summary>
     public void Restart()
     {
-        Thread.Sleep(300);
+        Thread.Sleep(1000);
         PlayerLoop.Reset();
         Start();
     }
