@@ -48,9 +48,11 @@ public static class Scenes
         Vector3 outRunEnd = landingEnd + new Vector3(60, -60 * 0.2f, 0);
         GameObject hill = new GameObject("Hill");
         Slope(hill, "InRun", inRunTop, bendTop);
-        for (int i = 0; i < 3; i++)
+        Vector3 bend = bendTop;
+        foreach (float angle in new float[] { 29, 23, 17 })
         {
-            Slope(hill, "Bend" + i, bendTop + (i > 0 ? Along(29) * 2 : Vector3.zero) + (i > 1 ? Along(23) * 2 : Vector3.zero), bendTop + Along(29) * 2 + (i > 0 ? Along(23) * 2 : Vector3.zero) + (i > 1 ? Along(17) * 2 : Vector3.zero));
+            Slope(hill, "Bend" + angle, bend, bend + Along(angle) * 2);
+            bend += Along(angle) * 2;
         }
         Slope(hill, "Table", tableTop, edge);
         Slope(hill, "LandingSlope", landingTop, landingEnd);

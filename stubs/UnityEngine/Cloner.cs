@@ -19,7 +19,10 @@ namespace UnityEngine
         {
             GameObject root = original as GameObject ?? ((Component)original).gameObject;
             List<GameObject> tree = new List<GameObject>();
-            Collect(root.transform, tree);
+            foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+            {
+                tree.Add(t.gameObject);
+            }
 
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             List<GameObject> copies = new List<GameObject>();
@@ -70,15 +73,6 @@ namespace UnityEngine
                 PlayerLoop.Wake(copies);
             }
             return map[original];
-        }
-
-        private static void Collect(Transform t, List<GameObject> tree)
-        {
-            tree.Add(t.gameObject);
-            foreach (Transform child in t.children)
-            {
-                Collect(child, tree);
-            }
         }
 
         private static void CopyFields(Component source, Component target, Dictionary<Object, Object> map)

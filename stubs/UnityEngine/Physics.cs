@@ -97,7 +97,7 @@ namespace UnityEngine
         /// </summary>
         internal static void Simulate(float dt)
         {
-            List<Collider> colliders = new List<Collider>(Object.FindObjectsOfType<Collider>());
+            Collider[] colliders = Object.FindObjectsOfType<Collider>();
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
                 body.velocity += (body.force / body.mass + (body.useGravity ? gravity : Vector3.zero)) * dt;

@@ -288,19 +288,18 @@ namespace UnityEngine
             Component component = obj as Component;
             if (go != null)
             {
-                List<GameObject> tree = new List<GameObject>();
-                All(go.transform, tree);
-                foreach (GameObject g in tree)
+                Transform[] tree = go.GetComponentsInChildren<Transform>(true);
+                foreach (Transform t in tree)
                 {
-                    foreach (Component c in g.components.ToArray())
+                    foreach (Component c in t.gameObject.components.ToArray())
                     {
                         Ended(c);
                     }
                 }
-                foreach (GameObject g in tree)
+                foreach (Transform t in tree)
                 {
-                    g.destroyed = true;
-                    objects.Remove(g);
+                    t.gameObject.destroyed = true;
+                    objects.Remove(t.gameObject);
                 }
                 go.transform.SetParent(null, false);
             }
@@ -310,15 +309,6 @@ namespace UnityEngine
                 component.gameObject.components.Remove(component);
             }
             obj.destroyed = true;
-        }
-
-        private static void All(Transform t, List<GameObject> result)
-        {
-            result.Add(t.gameObject);
-            foreach (Transform child in t.children.ToArray())
-            {
-                All(child, result);
-            }
         }
 
         private static void Ended(Component c)
