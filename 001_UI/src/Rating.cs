@@ -35,6 +35,7 @@ public class Rating : MonoBehaviour
     private float landingFactor;
     private float exitFactor;
     private float windSpeed;
+    private bool scored;
 
     void Awake()
     {
@@ -51,6 +52,7 @@ public class Rating : MonoBehaviour
         windDistance = 0;
         totalPoints = 0;
         rankingPoints = 0;
+        scored = false;
         for (int i = 0; i < 5; ++i)
         {
             singlePosePoints[i] = 0;
@@ -58,8 +60,15 @@ public class Rating : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Once the jump is scored, its distance stays until Reset.
+    /// </summary>
     public void CalcuateJumpDistance(Vector3 position)
     {
+        if (scored)
+        {
+            return;
+        }
         jumpDistance = (position - takeOffEdge.position).magnitude;
     }
 
@@ -126,6 +135,7 @@ public class Rating : MonoBehaviour
         windDistance = windSpeed * windFactor;
         rankingPoints = distancePoints + posePoints + windDistance;
         totalPoints = Mathf.Round(rankingPoints * 10.0f) / 10.0f;
+        scored = true;
 
         GameSettings.Instance.AddToHighscore(GetJumpDistanceRounded(), windDistance, rankingPoints, totalPoints, posePoints);
     }

@@ -72,6 +72,13 @@ public class JobsJumpTests
             Assert.Equal(GameState.tumbled, GameController.Instance.state);
             Assert.Contains("pointsLandingText: 0.00 %", game.Show());
             Assert.True(Number(game.Show(), "pointsFlightText: ") < 90);
+
+            // Landed, then tilted all the way in the out-run: the screen shows the distance scored
+            // at touch-down, not the place of the fall.
+            game.Do("press OnNextPressed", "wait 1");
+            game.Jump(start: false, fallInTheOutRun: true);
+            Assert.Equal(GameState.tumbled, GameController.Instance.state);
+            Assert.Equal(GameSettings.Instance.highscore.Last().jumpDistance, Number(game.Show(), "pointsDistanceText: "));
         }
     }
 

@@ -132,9 +132,10 @@ public sealed class TestGame : IDisposable
     /// One jump, as a player plays it: the start from the main menu (unless the game menu is open
     /// already), tap to the bar and off, swipe up on the table, tilt against the drift that the
     /// wind wheel shows (or hold the tilt given), swipe down just above the snow (unless told not
-    /// to), then wait for the points screen. Returns the screen at the top of the flight.
+    /// to), tilt all the way in the out-run when told to fall there, then wait for the points
+    /// screen. Returns the screen at the top of the flight.
     /// </summary>
-    public string Jump(bool start = true, bool land = true, float? tilt = null)
+    public string Jump(bool start = true, bool land = true, float? tilt = null, bool fallInTheOutRun = false)
     {
         Do(start ? "press OnStartPressed" : "wait 0", "wait 1", "tap", "tap");
         bool swiped = false;
@@ -162,6 +163,10 @@ public sealed class TestGame : IDisposable
                     top = jumper.height;
                     flight = Show();
                 }
+            }
+            else if (fallInTheOutRun && GameController.Instance.state == GameState.landing)
+            {
+                Do("tilt 1");
             }
             Player.Frame();
         }
