@@ -86,11 +86,7 @@ public class ChallengeMenu : SimpleMenu<ChallengeMenu>
             this.descriptionText.text += " (" +  UILocalization.Instance.Localize ("Expired", "abgelaufen") +  ")";
         }
         
-        // With no logo the previous challenge's texture stays shown.
-        if (this.challenges [this.index].logo != null)
-        {
-            this.rawImageLogo.texture = this.challenges [this.index].logo;
-        }
+        this.rawImageLogo.texture = this.challenges [this.index].logo;
 
         if (string.IsNullOrEmpty (this.challenges [this.index].url))
         {

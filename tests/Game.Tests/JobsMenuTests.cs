@@ -163,6 +163,10 @@ public class JobsMenuTests
                 game.Do("press OnPreviousPressed");
             }
             Assert.Equal(new[] { "Ski flying", "Later", "Sample Challenge", "Sample Challenge" }, titles);
+            // Later has no logo: the sample's is not kept.
+            game.Do("press OnNextPressed");
+            Assert.Null(Menu<ChallengeMenu>.Instance.rawImageLogo.texture);
+            game.Do("press OnPreviousPressed");
             Assert.Contains("descriptionText: Jump as far as you can in the sample challenge.", game.Show());
             Assert.Contains("buttonInfo: INFO", game.Show());
             game.Do("press OnInfoPressed");
