@@ -124,7 +124,9 @@ public static class Scenes
         banner.AddComponent<AdScript>();
         GameObject windsock = Child(hill, "Windsock");
         windsock.AddComponent<BrireRoWindsock>();
-        Clips(windsock.AddComponent<Animation>(), "BrireRo_Windsock");
+        Animation windsockAnimation = windsock.AddComponent<Animation>();
+        Clips(windsockAnimation, "BrireRo_Windsock");
+        windsockAnimation.wrapMode = WrapMode.Loop;
         GameObject audience = Child(hill, "Audience");
         audience.AddComponent<Audience>();
         for (int i = 0; i < 3; i++)
@@ -166,24 +168,21 @@ public static class Scenes
         click.clip = AudioClip.Create("click", 4410, 1, 44100, false);
         controller.AddComponent<ButtonClickSound>().clickSound = click;
 
-        // The Canvas: the menus' manager and prefabs, the server's handlers, the panel menu and
-        // the joystick.
+        // The Canvas: the menus' manager and prefabs, the server's handlers and the panel menu.
         canvas.AddComponent<LoginMessageHandler>();
         canvas.AddComponent<SignUpMessageHandler>();
         canvas.AddComponent<ResetPasswordHandler>();
         canvas.AddComponent<HighScoreMessageHandler>();
         GameObject panelMenu = Child(canvas, "Panel Menu");
         Label(panelMenu, "Title", "SKIFLUGSCHANZE KULM", "KULM");
-        GameObject stick = Child(canvas, "Joystick");
-        stick.AddComponent<Joystick>().inputController = input;
-        stick.SetActive(false);
-        canvas.AddComponent<MenuManager>().menuPrefabs = Menus(canvas);
+        canvas.AddComponent<MenuManager>().menuPrefabs = Menus(input);
     }
 
     /// <summary>
-    /// One prefab a menu, each with the objects that its script binds, named after its fields.
+    /// One prefab a menu, each with the objects that its script binds, named after its fields;
+    /// the game menu's holds the joystick.
     /// </summary>
-    private static Menu[] Menus(GameObject canvas)
+    private static Menu[] Menus(InputController input)
     {
         Menu[] menus =
         {
@@ -215,6 +214,9 @@ public static class Scenes
         gameMenu.heightImage.transform.SetParent(gameMenu.heightAnimator.transform, false);
         gameMenu.heightBarImage.transform.SetParent(gameMenu.heightAnimator.transform, false);
         gameMenu.heightImage.rectTransform.sizeDelta = new Vector2(40, 200);
+        GameObject stick = Child(gameMenu.gameObject, "Joystick");
+        stick.AddComponent<Joystick>().inputController = input;
+        stick.SetActive(false);
         PointsMenu points = (PointsMenu)menus[7];
         points.serverErrorText.transform.SetParent(points.serverHintBanner.transform, false);
         points.serverHintBanner.gameObject.SetActive(false);

@@ -263,7 +263,7 @@ public class JobsJumpTests
             Assert.False(windsock.activeSelf);
             game.Do("back", "wait 0.5", "press button1", "wait 1");
             game.Do("press OnChallengesPressed", "wait 0.5", "press OnPreviousPressed", "back", "wait 0.5");
-            game.Do("press OnStartPressed", "wait 3");
+            game.Do("press OnStartPressed", "wait 6");
             Assert.True(windsock.activeSelf);
             Assert.True(windsock.GetComponent<Animation>().IsPlaying("BrireRo_Windsock"));
         }

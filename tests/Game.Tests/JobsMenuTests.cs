@@ -204,6 +204,8 @@ public class JobsMenuTests
             // Let go, only the wind moves it; the tilt of -1 would have taken it down by 0.8.
             game.Do("stick 0 0", "wait 0.5");
             Assert.InRange(game.Jumper.position, position - 0.3f, position + 0.3f);
+            // The stick comes and goes with the game menu.
+            Assert.Equal("the joystick is not shown", game.Do("back", "wait 0.5", "press button1", "wait 1", "stick 1 0"));
         }
     }
 
