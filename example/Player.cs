@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DralaLin.UI;
+using Assets.scripts.utils;
 
 public static class Player
 {

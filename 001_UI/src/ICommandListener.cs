@@ -10,14 +10,3 @@ public interface ICommandListener
 
 public delegate void SuccessCallback<T>(T value);
 public delegate void FailureCallback(System.Exception e);
-
-/// <summary>
-/// The steps of one command in ServerCommunication; the field starts at READY_TO_SEND.
-/// </summary>
-public enum ProgressState
-{
-    READY_TO_SEND,
-    REQUEST,
-    CONNECT,
-    RESPONSE
-}

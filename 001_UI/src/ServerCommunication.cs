@@ -8,6 +8,7 @@ using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
 
 using Protocol;
+using Assets.scripts.utils;
 
 /**
  * Client Server communication is based on messages. Server sends messages to client and client sends messages to server.

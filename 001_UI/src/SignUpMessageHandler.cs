@@ -1,3 +1,4 @@
+using Assets.scripts.utils;
 using DralaLin.UI;
 using UnityEngine;
 using Protocol;
