@@ -80,17 +80,43 @@ public class Rating : MonoBehaviour
         return Mathf.Round(jumpDistance * 2.0f) / 2.0f;
     }
 
-    public void SetFlightFactor(float factor) { flightFactor = factor; }
-    public float GetFlightFactor() { return flightFactor; }
-    public void SetLandingFactor(float factor) { landingFactor = factor; }
-    public float GetLandingFactor() { return landingFactor; }
-    public void SetExitFactor(float factor) { exitFactor = factor; }
-    public float GetExitFactor() { return exitFactor; }
+    public void SetFlightFactor(float factor)
+    {
+        flightFactor = factor;
+    }
+
+    public float GetFlightFactor()
+    {
+        return flightFactor;
+    }
+
+    public void SetLandingFactor(float factor)
+    {
+        landingFactor = factor;
+    }
+
+    public float GetLandingFactor()
+    {
+        return landingFactor;
+    }
+
+    public void SetExitFactor(float factor)
+    {
+        exitFactor = factor;
+    }
+
+    public float GetExitFactor()
+    {
+        return exitFactor;
+    }
 
     /// <summary>
     /// The flight's average wind, negative for a headwind.
     /// </summary>
-    public void SetWindSpeed(float speed) { windSpeed = speed; }
+    public void SetWindSpeed(float speed)
+    {
+        windSpeed = speed;
+    }
 
     /// <summary>
     /// Scores the jump and records it in the high score.

@@ -31,7 +31,7 @@ namespace DralaLin.UI
     {
         public static T Instance { get; private set; }
 
-        protected virtual void Awake()
+        protected void Awake()
         {
             Instance = (T)this;
         }
