@@ -173,8 +173,7 @@ namespace UnityEngine
                     }
                 }
                 WrapMode mode = state.clip.wrapMode == WrapMode.Default ? wrapMode : state.clip.wrapMode;
-                bool loops = mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever;
-                if (!loops && (state.time >= state.length || state.time < 0))
+                if (mode != WrapMode.Loop && (state.time >= state.length || state.time < 0))
                 {
                     state.playing = false;
                 }

@@ -85,12 +85,12 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Return, Escape, Space
+        Return, Escape, Space
     }
 
     public enum TouchPhase
     {
-        Began, Moved, Stationary, Ended, Canceled
+        Began, Ended
     }
 
     public struct Touch
@@ -153,12 +153,12 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8
+        Default = 0, Loop = 2
     }
 
     public enum FilterMode
     {
-        Point, Bilinear, Trilinear
+        Trilinear
     }
 
     public class TextAsset : Object

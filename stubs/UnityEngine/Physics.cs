@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force, Acceleration, Impulse, VelocityChange
+        Force, Impulse
     }
 
     public class PhysicMaterial : Object
@@ -77,7 +77,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public static class Physics

@@ -29,18 +29,6 @@ namespace UnityEngine
         public static bool quitRequested;
 
         /// <summary>
-        /// Plays on for that much game time, in frames of 1/60 s.
-        /// </summary>
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Round(seconds * 60);
-            for (int i = 0; i < frames && !quitRequested; i++)
-            {
-                Frame(1 / 60f);
-            }
-        }
-
-        /// <summary>
         /// One frame: Start, FixedUpdate and the physics every fixedDeltaTime of scaled time,
         /// Update, coroutines, the engine's animations and sounds, LateUpdate, then the objects
         /// destroyed in the frame and the scene being loaded.
