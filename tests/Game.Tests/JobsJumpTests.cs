@@ -4,6 +4,8 @@ using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Audio;
+using DralaLin.Ad;
+using DralaLin.Notification;
 using DralaLin.UI;
 using Xunit;
 
@@ -186,7 +188,17 @@ public class JobsJumpTests
             Assert.Equal("sample", GameSettings.Instance.ActiveChallengeName);
 
             // Every jump asks for an ad now; none can be shown, and the jump goes on.
+            int asked = 0;
+            int failed = 0;
+            NotificationHandler onAsked = message => asked++;
+            NotificationHandler onFailed = message => failed++;
+            NotificationCenter.Subscribe(onAsked, typeof(ShowAdEvent));
+            NotificationCenter.Subscribe(onFailed, typeof(ShowAdFailedEvent));
             game.Do("press OnStartPressed", "wait 1");
+            NotificationCenter.Unsubscribe(onAsked, typeof(ShowAdEvent));
+            NotificationCenter.Unsubscribe(onFailed, typeof(ShowAdFailedEvent));
+            Assert.Equal(1, asked);
+            Assert.Equal(1, failed);
             Assert.True(GameController.Instance.player.activeSelf);
             Assert.False(GameController.Instance.IsPaused());
 

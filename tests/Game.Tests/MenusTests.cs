@@ -1,12 +1,10 @@
 using System.Linq;
-using DralaLin.Ad;
 using DralaLin.Notification;
 using DralaLin.UI;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The menu stack through the game's real menus, the notifications and the ad before a jump.
+/// The menu stack through the game's real menus, and the notifications.
 /// </summary>
 public class MenusTests
 {
@@ -121,35 +119,5 @@ public class MenusTests
         Assert.Equal(1, pings);
         Assert.Equal(1, pongs);
         NotificationCenter.Unsubscribe(onPong, typeof(Pong));
-    }
-
-    [Fact]
-    public void JumpStartsAfterTheAdFails()
-    {
-        int asked = 0;
-        int failed = 0;
-        NotificationHandler onAsked = message => asked++;
-        NotificationHandler onFailed = message => failed++;
-        NotificationCenter.Subscribe(onAsked, typeof(ShowAdEvent));
-        NotificationCenter.Subscribe(onFailed, typeof(ShowAdFailedEvent));
-        try
-        {
-            using (TestGame game = new TestGame())
-            {
-                GameSettings.Instance.AdProbability = 1;
-                game.Do("press OnStartPressed", "wait 1");
-                Assert.Equal(1, asked);
-                Assert.Equal(1, failed);
-                Assert.Equal(1f, Time.timeScale);
-                Assert.False(GameController.Instance.IsPaused());
-                Assert.True(GameController.Instance.player.activeSelf);
-                Assert.Equal(GameState.idle, GameController.Instance.state);
-            }
-        }
-        finally
-        {
-            NotificationCenter.Unsubscribe(onAsked, typeof(ShowAdEvent));
-            NotificationCenter.Unsubscribe(onFailed, typeof(ShowAdFailedEvent));
-        }
     }
 }

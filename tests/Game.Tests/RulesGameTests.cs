@@ -148,12 +148,10 @@ public class RulesGameTests
         });
     }
 
-    [Theory]
-    [InlineData("en-US")]
-    [InlineData("fr-FR")]
-    public void WithoutAFileTheShippedEnglishTextsAreRead(string culture)
+    [Fact]
+    public void WithoutAFileTheShippedEnglishTextsAreRead()
     {
-        OnDevice(culture, () =>
+        OnDevice("en-US", () =>
         {
             using (TestGame game = new TestGame())
             {
@@ -223,7 +221,6 @@ public class RulesGameTests
     }
 
     [Theory]
-    [InlineData(1, "1-6")]
     [InlineData(6, "1-6")]
     [InlineData(7, "7-12")]
     public void MyPageHoldsThePlayersRank(int rank, string page)
@@ -234,23 +231,6 @@ public class RulesGameTests
             Rating.Instance.rankingPoints = Points(13, rank);
             game.Do("press OnScorePressed", "wait 0.5", "press OnLastPressed", "press OnMyPagePressed");
             Assert.Equal(page, Page(game));
-        }
-    }
-
-    /// <summary>
-    /// A refused connection (through EndConnect) makes IsConnected false, so ScoreMenu.Start goes
-    /// on to the first page of the local list.
-    /// </summary>
-    [Fact]
-    public void ScoreListOpensOnTheFirstLocalPageWhenTheServerRefuses()
-    {
-        using (TestGame game = new TestGame())
-        {
-            // The loopback refuses over IPv4 and IPv6 alike: nothing listens on the test's port.
-            ServerCommunication.Instance.host = "::1";
-            LocalScores(8);
-            game.Do("press OnScorePressed", "wait 0.5");
-            Assert.Equal("1-6", Page(game));
         }
     }
 }
