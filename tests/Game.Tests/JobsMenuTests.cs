@@ -317,6 +317,17 @@ public class JobsMenuTests
             Assert.True(hooked);
             UIUtils.SetOnButtonClickAction(null);
 
+            GameObject toggle = new GameObject("SoundToggle");
+            toggle.transform.SetParent(panel.transform, false);
+            toggle.AddComponent<Toggle>();
+            bool? changedTo = null;
+            int toggleHooks = 0;
+            UIUtils.SetOnToggleClickAction(isOn => toggleHooks++);
+            UIUtils.FindChildAndAddOnValueChangedEvent(panel, "SoundToggle", isOn => changedTo = isOn).onValueChanged.Invoke(true);
+            Assert.Equal(true, changedTo);
+            Assert.Equal(1, toggleHooks);
+            UIUtils.SetOnToggleClickAction(null);
+
             GameObject text = new GameObject("Text");
             text.transform.SetParent(panel.transform, false);
             UIUtils.SetMessagePanel(panel, button);
