@@ -109,11 +109,11 @@ public class AudioController : MonoBehaviour
 
     private void Awake()
     {
-        // A second controller destroys its own object. Instance is still reassigned to it
-        // afterwards.
+        // A second controller destroys its own object and leaves Instance on the first.
         if (Instance != null && Instance != this)
         {
             Destroy(gameObject);
+            return;
         }
         Instance = this;
     }

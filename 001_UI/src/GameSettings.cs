@@ -240,11 +240,11 @@ public class GameSettings : MonoBehaviour {
 
     void Awake()
     {
-        // A second instance destroys its object but still overwrites Instance, so the newest
-        // object wins the static reference.
+        // A second instance destroys its object and leaves Instance on the first.
         if (Instance != null && Instance != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         Instance = this;

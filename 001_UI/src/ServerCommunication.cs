@@ -104,6 +104,7 @@ public class ServerCommunication : MonoBehaviour
         if (Instance != null && Instance != this)
         {
             Destroy(gameObject);
+            return;
         }
         Instance = this;
 
@@ -272,7 +273,17 @@ public class ServerCommunication : MonoBehaviour
             __stream.ReadTimeout = readTimeout;
             if (sslEnabled)
             {
-                __stream = EnableSsl(__stream);
+                try
+                {
+                    __stream = EnableSsl(__stream);
+                }
+                catch
+                {
+                    // A failed handshake closes the connection, so no later command goes out on
+                    // the unencrypted stream.
+                    tcpClient.Close();
+                    throw;
+                }
             }
         }
         else

@@ -16,6 +16,7 @@ public class UILocalization : MonoBehaviour
         if (Instance != null && Instance != this)
         {
             Destroy(gameObject);
+            return;
         }
  
         Instance = this;
