@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class HighScoreMessageHandler : MessageHandler<Protocol.HighScoreMessage>
@@ -14,9 +15,9 @@ public class HighScoreMessageHandler : MessageHandler<Protocol.HighScoreMessage>
             {
                 DralaLin.UI.Menu<ScoreMenu>.Instance.highscoreDisplay.Add(new HighscoreDisplayEntry(
                     jumpRecord.player.nickname, 
-                    float.Parse(jumpRecord.distance), 
-                    float.Parse(jumpRecord.points),
-                    float.Parse(jumpRecord.exactPoints),
+                    float.Parse(jumpRecord.distance, CultureInfo.InvariantCulture), 
+                    float.Parse(jumpRecord.points, CultureInfo.InvariantCulture),
+                    float.Parse(jumpRecord.exactPoints, CultureInfo.InvariantCulture),
                     GameSettings.Instance.Email.Equals(jumpRecord.player.email),
                     jumpRecord.player.mark));
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,7 +48,7 @@ public class InitializeGameMessageHandler : MessageHandler<InitializeGameMessage
                         // If parsing fails, AdProbability keeps its old value; this 0.2 is
                         // overwritten by TryParse either way.
                         float adValueFloat = 0.2f;
-                        if (float.TryParse(adValue, out adValueFloat))
+                        if (float.TryParse(adValue, NumberStyles.Float, CultureInfo.InvariantCulture, out adValueFloat))
                         {
                             settings.AdProbability = adValueFloat;
                             Debug.LogError("AdProbability: " + settings.AdProbability);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using DralaLin.UI;
 using Protocol;
 
@@ -25,10 +26,10 @@ public class ResultMessageHandler : MessageHandler<ResultMessage>
     {
         Send(new RecordJumpCommand(
             challenge,
-            rankingPoints.ToString(),
-            totalPoints.ToString(),
-            jumpDistance.ToString(),
-            windDistance.ToString(),
-            posePoints.ToString()));
+            rankingPoints.ToString(CultureInfo.InvariantCulture),
+            totalPoints.ToString(CultureInfo.InvariantCulture),
+            jumpDistance.ToString(CultureInfo.InvariantCulture),
+            windDistance.ToString(CultureInfo.InvariantCulture),
+            posePoints.ToString(CultureInfo.InvariantCulture)));
     }
 }

@@ -242,9 +242,11 @@ public class ScoreMenu : SimpleMenu<ScoreMenu>
 
     public void OnHighscoreError()
     {
-        // Once a request fails the menu falls back to local scores for the rest of its life.
+        // Once a request fails the menu falls back to local scores for the rest of its life, from
+        // their first page.
         connected = false;
         count = sortedHighscore.Count;
+        nextIndex = 0;
         ShowLocalPage();
 		highscoreText.text = UILocalization.Instance.Localize("LOCALHIGHSCORE", "LOKALE BESTENLISTE");
 		challengeText.text = UILocalization.Instance.Localize("KULM", "SKIFLUGSCHANZE KULM");

@@ -196,10 +196,8 @@ internal class ServerState
             {
                 return Error("NOT_REGISTERED", "Jump not recorded", "A registration is needed to enter the high score. Please sign up or log in.");
             }
-            // The client formats the points in its own culture, so a decimal comma is read too
             double exactPoints;
-            string normalized = (command.exactPoints ?? "").Trim().Replace(',', '.');
-            if (!double.TryParse(normalized, NumberStyles.Float, CultureInfo.InvariantCulture, out exactPoints))
+            if (!double.TryParse(command.exactPoints, NumberStyles.Float, CultureInfo.InvariantCulture, out exactPoints))
             {
                 return Error("BAD_POINTS", "Jump not recorded", "The points " + command.exactPoints + " could not be read.");
             }
