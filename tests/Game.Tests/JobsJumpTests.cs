@@ -44,6 +44,7 @@ public class JobsJumpTests
             // Five marks, the highest and the lowest struck out.
             Assert.Equal(2, Menu<PointsMenu>.Instance.pointsPoseUsed.Count(mark => mark.activeSelf));
             Assert.InRange(Number(points, "pointsPoseText0: "), 15, 20);
+            Assert.Equal(1, Menu<PointsMenu>.Instance.pointsWindDistanceText.color.a);
             Assert.Equal(GameState.landing, GameController.Instance.state);
 
             // The commentary: the take-off, then the first landing's verdict, one clip after another.

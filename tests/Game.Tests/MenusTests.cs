@@ -88,6 +88,13 @@ public class MenusTests
 
             game.Do("press button1", "wait 0.5");
             Assert.Equal(new[] { "MainMenu" }, Open());
+
+            // Back on a question is its "No", though another message waits.
+            bool no = false;
+            MessageMenu.ShowQuestion("sure?", () => { }, () => no = true);
+            MessageMenu.ShowInfo("later");
+            game.Do("wait 0.5", "back", "wait 0.5");
+            Assert.True(no);
         }
     }
 

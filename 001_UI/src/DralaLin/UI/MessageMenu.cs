@@ -26,6 +26,11 @@ namespace DralaLin.UI
 		private bool reOpen = false;
 
         /// <summary>
+        /// The second action of the message shown, which back runs.
+        /// </summary>
+        private UnityAction shownAction2;
+
+        /// <summary>
         /// Each call overwrites these. If several messages arrive while the box is open, only the
         /// last one is shown on reopen.
         /// </summary>
@@ -61,6 +66,7 @@ namespace DralaLin.UI
                 Instance.text.color = Instance.textColorQuestion;
                 Instance.SetTextAndImage(staticTitle, staticText, staticIcon, staticSprite);
                 Instance.SetButtonListener(Instance.button1, staticAction1, staticAction1Text);
+                Instance.shownAction2 = staticAction2;
                 if (Instance.button2 != null)
                 {
                     // Info and error pass a null second label, so they show only one button.
@@ -186,8 +192,8 @@ namespace DralaLin.UI
         {
             // The back key counts as the second button, "No". Info and error have no second
             // action, so back only closes the box.
-            if (staticAction2 != null)
-                staticAction2();
+            if (shownAction2 != null)
+                shownAction2();
 
             base.OnBackPressed();
         }
