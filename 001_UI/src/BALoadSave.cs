@@ -90,14 +90,14 @@ public class BALoadSave
 
     public void SaveAsync()
     {
-        // The thread writes the newest buffer handed over, with its seeds: an InitSave that follows
-        // at once starts a new buffer instead of emptying this one, and an older save never lands
-        // after a newer one.
+        // The thread writes the newest buffer handed over, with its seeds: the caller goes on with
+        // a new buffer instead of this one, and an older save never lands after a newer one.
         lock (lockObj)
         {
             pendingBuffer = writeBuffer;
             pendingSeed1 = seed1;
             pendingSeed2 = seed2;
+            writeBuffer = new List<byte>();
         }
         Thread t = new Thread(this.SavePending);
         t.Start();
@@ -362,11 +362,15 @@ public class BALoadSave
     {
         int length = GetInt();
 
-        // Lengths of 10000 or more, or 0 and below, read as empty, but the bytes after the length
-        // are not skipped.
+        // Lengths of 10000 or more, or 0 and below, read as empty; the bytes of a longer string are
+        // skipped, so the values after it are read from their own place.
         if (length > 0 && length < maxStringLength)
         {
             return System.Text.Encoding.UTF8.GetString(GetBuffer(length, false), 0, length);
+        }
+        if (length >= maxStringLength && length <= readBuffer.Length - rbIndex)
+        {
+            rbIndex += length;
         }
 
         return string.Empty;

@@ -17,15 +17,16 @@ public class FlyedPhase : JumperPhase
         base.OnPhaseBegin(); 
         windSpeed = 0;
         discrepancy = 0;
+        avgDiscrepancy = 0;
     }
     public override void OnPhaseEnd()
     {
         if (count > 0)
         {
             avgDiscrepancy = discrepancy / count;
+            Rating.Instance.SetWindSpeed(windSpeed / count * -1);
         }
         Rating.Instance.SetFlightFactor(1F - avgDiscrepancy);
-        Rating.Instance.SetWindSpeed(windSpeed / count * -1);
     }
     protected override float GetResistanceArea() { // Return the resistance area of the jumper
         return resistanceArea;

@@ -55,9 +55,14 @@ public class Sounds : MonoBehaviour
     
     /// <summary>
     /// The first call waits firstIdleSeconds; later calls start a new loop after a random idle gap.
+    /// A loop still running is stopped first.
     /// </summary>
     public void PlayRandomClip()
     {
+        if (this.playCoroutine != null)
+        {
+            this.StopCoroutine(this.playCoroutine);
+        }
         if (this.countPlayed == 0)
         {
             this.playCoroutine = this.Play(this.firstIdleSeconds);
@@ -74,7 +79,7 @@ public class Sounds : MonoBehaviour
     {
         if (this.audioSource != null && this.playCoroutine != null)
         {
-            // Stops only the most recently started loop.
+            // Stops the running loop.
             this.StopCoroutine(this.playCoroutine);
             this.audioSource.Stop();
         }
